@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class MainCameraScript : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+        // orthographicSize is half the view height, so 1024·h/w fixes the half-width at 1024 on
+        // any aspect. 1920×1080 gives 576.
+        var right = ( 1024.0f / Screen.width ) * Screen.height;
+        Camera thisCam = GetComponent<Camera> ();
+        Debug.Log ( "Camero size will be: " + right );
+        thisCam.orthographicSize = right;
+    }
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

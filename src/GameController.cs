@@ -570,8 +570,7 @@ public class GameController : MonoBehaviour {
                 }
 
                 //Game over menu!
-                var gameC = GameObject.Find ( "ControllerScriptHolder" );
-                gameC.GetComponentInChildren<ControllerScript>().SetState ( ControllerScript.GameState.GameOver );
+                SwitchToGameOverMenu ();
             }
         }
     }

@@ -86,17 +86,6 @@ public static class Scenes {
 		Box(Make("LeaveCreditsColliderHolder", 800, -450, credits), 200, 120);
 		credits.SetActive(false);
 
-		// Active at start, so that its Start parks it off screen; it rests at y 400.
-		GameObject pauseMenu = Make("PauseMenuSprite", 0, 400);
-		pauseMenu.AddComponent<PauseAndSettingsMenuScript>();
-		Sounds(pauseMenu, 2);
-		Sprite(pauseMenu, 1000, 700);
-		Button("ResumeButtonObject", pauseMenu, 0, -100);
-		Box(Make("FXColliderHolder", 0, -250, pauseMenu), 800, 60);
-		Box(Make("MusicColliderHolder", 0, -400, pauseMenu), 800, 60);
-		Sprite(Make("FXVolumeSliderSprite", 0, -250, pauseMenu), 40, 60);
-		Sprite(Make("MusicVolumeSliderSprite", 0, -400, pauseMenu), 40, 60);
-
 		GameObject chip = Make("Chip", -1200, 0);
 		Sprite(chip, 600, 300);
 		foreach (string board in new[] { "EasyLevelBoard", "MediumLevelBoard", "HardLevelBoard", "ExtremeLevelBoard" })
@@ -108,6 +97,19 @@ public static class Scenes {
 		c.Chip = chip;
 		c.ServicesMenuSprite = services;
 		c.CreditsSprite = credits;
+
+		// Active at start, so that its Start parks it off screen; it rests at y 400. Made after
+		// ControllerScriptHolder, so that its Start sets the sliders from the save that
+		// ControllerScript.Start reads.
+		GameObject pauseMenu = Make("PauseMenuSprite", 0, 400);
+		pauseMenu.AddComponent<PauseAndSettingsMenuScript>();
+		Sounds(pauseMenu, 2);
+		Sprite(pauseMenu, 1000, 700);
+		Button("ResumeButtonObject", pauseMenu, 0, -100);
+		Box(Make("FXColliderHolder", 0, -250, pauseMenu), 800, 60);
+		Box(Make("MusicColliderHolder", 0, -400, pauseMenu), 800, 60);
+		Sprite(Make("FXVolumeSliderSprite", 0, -250, pauseMenu), 40, 60);
+		Sprite(Make("MusicVolumeSliderSprite", 0, -400, pauseMenu), 40, 60);
 		c.PauseMenuSprite = pauseMenu;
 	}
 

@@ -32,9 +32,10 @@ public class JobTests : GameTest {
 		Assert.True(Find("background script holder").GetComponent<AudioSource>().isPlaying);
 		WaitUntil(() => Badboons.Any(b => b.GetComponent<SpriteRenderer>().enabled));
 		badboon e = Badboons.First(b => b.GetComponent<SpriteRenderer>().enabled);
-		float x = Mathf.Abs(e.transform.position.x);
+		float x = Mathf.Abs(e.transform.position.x), tile = Find("tile(Clone)").transform.position.x;
 		Wait(5);
 		Assert.True(Mathf.Abs(e.transform.position.x) < x);
+		Assert.NotEqual(tile, Find("tile(Clone)").transform.position.x);
 	}
 
 	[Fact]

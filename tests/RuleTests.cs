@@ -88,9 +88,10 @@ public class RuleTests : GameTest {
 	[Fact]
 	public void MissedPunchesReportAt25And50InARow() {
 		StartGame();
+		// Alternately facing right and left: the 25th miss is to the right, the 50th to the left.
 		for (int i = 1; i <= 50; i++) {
-			Maxx.SetState(MaxxScript.state.RunningRight);
-			Call(Game, "ProcessTap", 1);
+			Maxx.SetState(i % 2 == 1 ? MaxxScript.state.RunningRight : MaxxScript.state.RunningLeft);
+			Call(Game, "ProcessTap", i % 2);
 			Assert.Equal(i >= 25, ((IList<string>)Reported()).Contains("ACHIEVEMENT_ID_CHEATCODEENTERED50"));
 		}
 		Assert.Contains("ACHIEVEMENT_ID_SUPERCHEATCODEENTERED", Reported());

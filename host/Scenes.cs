@@ -76,9 +76,9 @@ public static class Scenes {
 
 		GameObject services = Make("ServicesMenuSprite", 0, 344);
 		Sprite(services, 500, 700);
-		Button("LeaderboardNormalSprite", services, 500, -150);
-		Button("LeaderboardHardSprite", services, 500, -350);
-		Button("AchievementsSprite", services, 500, -550);
+		Button("LeaderboardNormalSprite", services, 600, -150);
+		Button("LeaderboardHardSprite", services, 600, -350);
+		Button("AchievementsSprite", services, 600, -550);
 		services.SetActive(false);
 
 		GameObject credits = Make("CreditsSprite", 0, 0);

@@ -168,7 +168,7 @@ namespace UnityEngine {
 	public static class Physics2D {
 		public static Collider2D OverlapPoint(Vector2 point) {
 			foreach (Component c in Player.components) {
-				if (c is BoxCollider2D box && box && box.enabled && box.gameObject.activeInHierarchy) {
+				if (c is BoxCollider2D box && Player.Running(box)) {
 					Vector3 p = box.transform.position;
 					if (Math.Abs(point.x - p.x - box.offset.x) <= box.size.x / 2 && Math.Abs(point.y - p.y - box.offset.y) <= box.size.y / 2)
 						return box;
@@ -348,8 +348,10 @@ namespace UnityEngine {
 		static Dictionary<string, string> Read() {
 			Dictionary<string, string> prefs = new Dictionary<string, string>();
 			if (File.Exists(file))
-				foreach (string line in File.ReadAllLines(file))
-					prefs[line.Substring(0, line.IndexOf('='))] = line.Substring(line.IndexOf('=') + 1);
+				foreach (string line in File.ReadAllLines(file)) {
+					int i = line.IndexOf('=');
+					prefs[line.Substring(0, i)] = line.Substring(i + 1);
+				}
 			return prefs;
 		}
 

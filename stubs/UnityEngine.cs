@@ -70,10 +70,7 @@ namespace UnityEngine {
 		}
 
 		public static void DontDestroyOnLoad(Object o) {
-			Transform t = o is Component c ? c.transform : ((GameObject)o).transform;
-			while (t.parent != null)
-				t = t.parent;
-			t.gameObject.kept = true;
+			Player.RootOf(o is Component c ? c.gameObject : (GameObject)o).kept = true;
 		}
 
 		public static Object[] FindObjectsOfType(Type type) {
@@ -270,7 +267,7 @@ namespace UnityEngine {
 			scenes[scene]();
 		}
 
-		static GameObject RootOf(GameObject go) {
+		internal static GameObject RootOf(GameObject go) {
 			Transform t = go.transform;
 			while (t.parent != null)
 				t = t.parent;
@@ -282,7 +279,7 @@ namespace UnityEngine {
 			components.RemoveAll(c => c.destroyed);
 		}
 
-		static bool Running(Behaviour b) {
+		internal static bool Running(Behaviour b) {
 			return b && b.enabled && b.gameObject.activeInHierarchy;
 		}
 

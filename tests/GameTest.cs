@@ -46,6 +46,10 @@ public abstract class GameTest {
 
 	protected void Wait(int frames) {
 		Program.Wait(frames);
+		NoErrors();
+	}
+
+	void NoErrors() {
 		Assert.Equal("", errors.ToString());
 	}
 
@@ -64,7 +68,7 @@ public abstract class GameTest {
 	protected void TapAt(float x, float y) {
 		Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
 		Program.Tap((int)Math.Round(p.x), (int)Math.Round(p.y));
-		Assert.Equal("", errors.ToString());
+		NoErrors();
 	}
 
 	protected static GameObject Find(string name) {

@@ -372,6 +372,7 @@ public class GameController : MonoBehaviour {
                             scoreText.GetComponentInChildren<Text> ().text = "Score: " + score.ToString ();
                             scoreText = GameObject.Find ( "scoreShadow" );
                             scoreText.GetComponentInChildren<Text> ().text = "Score: " + score.ToString ();
+                            leftButtonAnimator.SetTrigger ( "bounce" );
 
                             // A hit resets the miss streak. The equality tests fire each
                             // achievement once per streak, at 25 and at 50 consecutive misses.

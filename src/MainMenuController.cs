@@ -169,8 +169,11 @@ public class MainMenuController : MonoBehaviour {
 							menuOffSound.Play();
 							state = myState.Normal;
 							CreditsSprite.SetActive(false);
-							// Clears the sprite so that credits are rebuilt from the resource the
-							// next time they open.
+							// Frees the texture and sprite and clears the sprite, so that credits are
+							// rebuilt from the resource the next time they open.
+							Sprite old = CreditsSprite.GetComponent<SpriteRenderer>().sprite;
+							Destroy(old.texture);
+							Destroy(old);
 							CreditsSprite.GetComponent<SpriteRenderer>().sprite = null;
 						}
 				}

@@ -60,8 +60,7 @@ namespace UnityEngine {
 			o.destroyed = true;
 			if (o is Component c) {
 				c.gameObject.components.Remove(c);
-			} else {
-				GameObject go = (GameObject)o;
+			} else if (o is GameObject go) {
 				foreach (Component cc in go.components)
 					cc.destroyed = true;
 				foreach (Transform child in go.transform.children)

@@ -469,8 +469,8 @@ public class GameController : MonoBehaviour {
 
         currentState = state.Fight;
         //spawn in fight splosion prefab
-        var mManier = GameObject.Find ( "MaxxHolder" );
-        var MaxxPosition = mManier.transform.position;
+        var maxxHolder = GameObject.Find ( "MaxxHolder" );
+        var MaxxPosition = maxxHolder.transform.position;
         MaxxPosition.y += 50;
         fightObject = (GameObject)Instantiate ( Resources.Load ( "fightPrefab" ) , MaxxPosition , Quaternion.identity );
         // spawnTime is reused here as the 1.5-second delay before the KO sprite appears.
@@ -521,8 +521,8 @@ public class GameController : MonoBehaviour {
         if (Time.time > spawnTime) {
             // Pushing the timer a day ahead makes this block run once per fight.
             spawnTime += 86400.0f;
-            var mManier = GameObject.Find ( "MaxxHolder" );
-            var MaxxPosition = mManier.transform.position;
+            var maxxHolder = GameObject.Find ( "MaxxHolder" );
+            var MaxxPosition = maxxHolder.transform.position;
             MaxxPosition.y += 50;
             MaxxPosition.x -= 75;
             badboonWinObject = (GameObject)Instantiate ( Resources.Load ( "badboonWinPrefab" ) , MaxxPosition , Quaternion.identity );

@@ -6,10 +6,10 @@ public class MainCameraScript : MonoBehaviour {
 	void Start () {
         // orthographicSize is half the view height, so 1024·h/w fixes the half-width at 1024 on
         // any aspect. 1920×1080 gives 576.
-        var right = ( 1024.0f / Screen.width ) * Screen.height;
+        var size = ( 1024.0f / Screen.width ) * Screen.height;
         Camera thisCam = GetComponent<Camera> ();
-        Debug.Log ( "Camero size will be: " + right );
-        thisCam.orthographicSize = right;
+        Debug.Log ( "Camero size will be: " + size );
+        thisCam.orthographicSize = size;
     }
 	
 	// Update is called once per frame

@@ -154,7 +154,7 @@ public class MainMenuController : MonoBehaviour {
 					mouseWasUp = false;
 
 					Vector3 p = Input.mousePosition;
-					Vector2 p2 = Camera.main.ScreenToWorldPoint(p);
+					Vector3 p2 = Camera.main.ScreenToWorldPoint(p);
 					// have to manually convert the vector3 to a vector 2 
 					// because screentoworldpoint would need 3d information 
 					// (camera distance from object) for 3d conversion
@@ -193,7 +193,7 @@ public class MainMenuController : MonoBehaviour {
 					// Any tap that misses all three service buttons closes the services panel.
 					bool quitService=true;
 					Vector3 p = Input.mousePosition;
-					Vector2 p2 = Camera.main.ScreenToWorldPoint(p);
+					Vector3 p2 = Camera.main.ScreenToWorldPoint(p);
 					// have to manually convert the vector3 to a vector 2 
 					// because screentoworldpoint would need 3d information 
 					// (camera distance from object) for 3d conversion
@@ -269,7 +269,7 @@ public class MainMenuController : MonoBehaviour {
 				{
 					mouseWasUp = false;
 					Vector3 p = Input.mousePosition;
-					Vector2 p2 = Camera.main.ScreenToWorldPoint(p);
+					Vector3 p2 = Camera.main.ScreenToWorldPoint(p);
 					// have to manually convert the vector3 to a vector 2 
 					// because screentoworldpoint would need 3d information 
 					// (camera distance from object) for 3d conversion

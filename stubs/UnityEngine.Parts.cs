@@ -42,9 +42,6 @@ namespace UnityEngine {
 		public static Vector3 operator *(Vector3 a, float f) {
 			return new Vector3(a.x * f, a.y * f, a.z * f);
 		}
-		public static implicit operator Vector2(Vector3 v) {
-			return new Vector2(v.x, v.y);
-		}
 	}
 
 	public struct Quaternion {

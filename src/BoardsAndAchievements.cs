@@ -136,7 +136,7 @@ public class BoardsAndAchievements : MonoBehaviour {
         if (a == "DamnImgood") a = "ACHIEVEMENT_ID_DAMNIMGOOD";
         if (a == "Nobodycanbeatthat") a = "ACHIEVEMENT_ID_NOBODYCANBEATTHAT";
         if (a == "iamawesome") a = "ACHIEVEMENT_ID_IAMAWESOME";
-        // always report once per session *1*
+        // always report once per session
 
 		if (!sentList.Contains(a)) {
    			// add to list
